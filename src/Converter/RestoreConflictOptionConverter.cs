@@ -1,0 +1,56 @@
+using System;
+using System.Windows.Data;
+
+using BIUCore.Models;
+
+namespace BackItUp.Modules.Restore.Converter
+{
+    public class RestoreConflictOptionConverter : IValueConverter
+    {
+        #region IValueConverter Members
+
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // Case-insensitive match of the enum name against ConverterParameter, so each radio
+            // button stands for one option. Throws if value is not a ConflictOption or the
+            // parameter is null.
+            if (String.Compare(((ConflictOption)value).ToString(), parameter.ToString(), true) == 0)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            bool isChecked = (bool)value;
+            ConflictOption option = ConflictOption.ReplaceAlways;
+            if (!isChecked)
+            {
+                // For Radio buttons, return this convert for unchecked items.
+                return option;
+            }
+
+            // Unlike Convert, this match is case-sensitive. An unknown parameter returns
+            // ReplaceAlways.
+            switch (parameter.ToString())
+            {
+                case "ReplaceAlways":
+                    option = ConflictOption.ReplaceAlways;
+                    break;
+                case "Rename":
+                    option = ConflictOption.Rename;
+                    break;
+                case "DonnotReplace":
+                    option = ConflictOption.DonnotReplace;
+                    break;
+                case "AskMe":
+                    option = ConflictOption.AskMe;
+                    break;
+            }
+            return option;
+        }
+
+        #endregion
+    }
+}
