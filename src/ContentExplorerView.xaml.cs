@@ -7,7 +7,6 @@ using System.ComponentModel.Composition;
 using BIUCore.Models;
 using Utilities.Common;
 using Utilities;
-using NLogger;
 
 
 namespace BackItUp.Modules.Restore

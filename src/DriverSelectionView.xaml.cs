@@ -6,7 +6,6 @@ using BackItUp.Infrastructure;
 using BackItUp.Modules.Restore.Event;
 using BIUCore.Models;
 using Utilities.Common;
-using NLogger;
 using System.ComponentModel.Composition;
 
 namespace BackItUp.Modules.Restore

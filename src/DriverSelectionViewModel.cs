@@ -5,7 +5,6 @@ using System.ComponentModel.Composition;
 using System.Collections.ObjectModel;
 using Utilities.Common;
 using Utilities;
-using NLogger;
 using Microsoft.Practices.Prism.Events;
 using BackItUp.Modules.Restore.Event;
 using BIUCore.Models;

@@ -9,14 +9,9 @@ using BackItUp.Modules.Restore.Models;
 using BIUCore.Models;
 using Utilities.Common;
 using Utilities;
-using NLogger;
 using System.ComponentModel.Composition;
 using BackItUp.Modules.Restore.Event;
-using BackItUp.Modules.Restore.SourceValidator;
 using Microsoft.Practices.Prism.Events;
-using BackItUp.Infrastructure.Extensions;
-using AdvrCntrProxy;
-using BackItUp.Infrastructure.Model;
 using BackItUp.Theme.CustomControl;
 
 namespace BackItUp.Modules.Restore
@@ -56,6 +51,8 @@ namespace BackItUp.Modules.Restore
             {
                 return;
             }
+            // A PasswordBox offers no binding, so the typed password is handed on here.
+            ViewModel.Password = txtPwd.Password;
             ViewModel.LoginCommand.Execute(null);
         }
     }

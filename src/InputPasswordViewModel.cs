@@ -13,8 +13,6 @@ using BackItUp.Infrastructure;
 using BackItUp.Infrastructure.Events;
 using BackItUp.Theme.CustomControl;
 using Utilities.Common;
-using NLogger;
-using BackItUp.Infrastructure.Extensions;
 
 namespace BackItUp.Modules.Restore
 {

@@ -9,7 +9,6 @@ using BackItUp.Infrastructure.Navigation;
 using BackItUp.Modules.Restore.Event;
 using BIUCore.Models;
 using Utilities.Common;
-using AdvrCntrProxy;
 using BackItUp.Infrastructure;
 
 namespace BackItUp.Modules.Restore

@@ -5,7 +5,6 @@ using System.Windows;
 using BIUCore.Models;
 using System.IO;
 using Utilities;
-using NLogger;
 
 using BackItUp.Modules.Restore.Models;
 using LocalFileRestore;

@@ -3,15 +3,9 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.Regions;
 
-using NavToPage = BackItUp.Infrastructure.Constants.NavigateToPageConstants;
-using BackItUp.Infrastructure.Constants;
-using BackItUp.Infrastructure.DataTransfer;
-using BackItUp.Infrastructure.DataModel;
 using BackItUp.Infrastructure.Interface;
-using NLogger;
 
 namespace BackItUp.Modules.Restore
 {

@@ -14,8 +14,6 @@ using BackItUp.Infrastructure;
 using BackItUp.Infrastructure.Events;
 using BackItUp.NLogger;
 using BackItUp.Infrastructure.EllemexAPIWrapper;
-using BackItUp.Theme;
-using BackItUp.Infrastructure.EllemexAPIWrapper.Entity;
 using BackItUp.Infrastructure.Interface;
 using System.Windows.Forms;
 using System.Windows.Media;

@@ -23,19 +23,16 @@ using BackItUp.Modules.Restore.Models;
 
 using BIUCore;
 using BIUCore.Cloud;
-using BIUCore.Core;
 using BIUCore.Models;
 
-using FileExplorer;
 using FileExplorer.Model;
 using FileExplorer.ViewModel;
 
 using LocalFileRestore;
-using LocalFileRestore.Model;
 
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using BackItUp.NLogger;
 
@@ -453,9 +450,8 @@ namespace BackItUp.Modules.Restore
             if (!detailsRegionManager.Regions.ContainsRegionWithName("RestoreDetailsRegion"))
                 return;
             IRegion region = detailsRegionManager.Regions["RestoreDetailsRegion"];
-            // Removing from region.Views while enumerating it may fail if the collection does not
-            // allow changes during enumeration.
-            foreach (var view in region.Views)
+            // A copy is enumerated, because removing changes region.Views.
+            foreach (var view in region.Views.ToList())
             {
                 object _view = view;
                 if (_view != null)
@@ -673,19 +669,12 @@ namespace BackItUp.Modules.Restore
                         // Items with zero or one point are left unchanged.
                         if (selectedFishEyeItem.RestorePointList.Count > 1)
                         {
-                            IList<UIRestorepointData> relist = new List<UIRestorepointData>();
-                            foreach (var item in selectedFishEyeItem.RestorePointList)
+                            IList<UIRestorepointData> relist = new List<UIRestorepointData>(selectedFishEyeItem.RestorePointList);
+                            // Each incoming point whose LastRunTime is not listed yet is added once.
+                            foreach (var point in restorepoints)
                             {
-                                relist.Add(item);
-                                // For each existing point, every incoming point with a different
-                                // LastRunTime is added again, so incoming points can be
-                                // duplicated; e.g. 2 existing and 1 new point with a distinct time
-                                // gives 4 entries.
-                                foreach (var point in restorepoints)
-                                {
-                                    if (item.LastRunTime != point.LastRunTime)
-                                        relist.Add(point);
-                                }
+                                if (!relist.Any(item => item.LastRunTime == point.LastRunTime))
+                                    relist.Add(point);
                             }
                             selectedFishEyeItem.RestorePointList = new ObservableCollection<UIRestorepointData>(relist);
                         }
@@ -1142,7 +1131,11 @@ namespace BackItUp.Modules.Restore
             else if (!CheckPassword(item))
             {
                 RaisePropertyChanged("HasValidPW");
-                NavigateToInputPasswordView(item);
+                // An online job is unlocked by signing in to its cloud account.
+                if (item.GetJobTarget() == JobTarget.Online)
+                    NavigateToLoginOnlineView(item);
+                else
+                    NavigateToInputPasswordView(item);
             }
             else
             {

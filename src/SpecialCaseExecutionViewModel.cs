@@ -3,15 +3,12 @@ using System.ComponentModel.Composition;
 using System.Diagnostics;
 
 using BackItUp.Infrastructure;
-using BackItUp.Infrastructure.Extensions;
 using BackItUp.Infrastructure.Navigation;
 using BackItUp.Infrastructure.EllemexAPIWrapper;
 using BackItUp.Modules.Restore.Models;
 
-using BIUCore.Common;
 using BIUCore.Models;
 
-using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;

@@ -7,7 +7,6 @@ using BackItUp.Theme.CustomControl;
 using BackItUp.Infrastructure.CommonUtility;
 using BIUCore.Models;
 using Microsoft.Practices.Prism.Commands;
-using BackItUp.Infrastructure.Extensions;
 
 namespace BackItUp.Modules.Restore.Controls
 {

@@ -11,10 +11,10 @@ namespace BackItUp.Modules.Restore.Converter
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Case-insensitive match of the enum name against ConverterParameter, so each radio
-            // button stands for one option. Throws if value is not a ConflictOption or the
-            // parameter is null.
-            if (String.Compare(((ConflictOption)value).ToString(), parameter.ToString(), true) == 0)
+            // Compares the value with the option that ConverterParameter names (case-insensitive),
+            // since several names share one value, so each radio button stands for one option.
+            // Throws if value is not a ConflictOption or the parameter is null or no option name.
+            if ((ConflictOption)value == (ConflictOption)Enum.Parse(typeof(ConflictOption), parameter.ToString(), true))
             {
                 return true;
             }

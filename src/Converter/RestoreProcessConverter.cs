@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Data;
 
-using BIUCore.Common;
 using BIUCore.Models;
 
 using BackItUp.NLogger;

@@ -4,7 +4,6 @@ using System.Windows.Data;
 
 using BackItUp.Modules.Restore.Models;
 
-using BIUCore.Common;
 using BIUCore.Models;
 
 using LocalFileRestore;

@@ -4,15 +4,11 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 
-using BackItUp.Infrastructure.Extensions;
-using BackItUp.Modules.Restore.Common;
 using BackItUp.Modules.Restore.Controls.FishEyeControl;
 
-using BIUCore.Common;
 using BIUCore.Models;
 
 using LocalFileRestore;
-using LocalFileRestore.Model;
 
 using Utilities.Common;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using BIUCore.Models;
 
-using LocalFileRestore.Model;
 using LocalFileRestore;
 
 using Utilities.Common;

@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using BackItUp.Theme.CustomControl;
 using BIUCore;
 using BIUCore.Models;
-using BIUCore.Native;
 using BackItUp.NLogger;
 using BIUCore.Event;
 using Utilities.Common;

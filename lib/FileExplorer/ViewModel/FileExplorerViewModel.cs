@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BIUCore.Models;
+using FileExplorer.Model;
+
+namespace FileExplorer.ViewModel
+{
+    /// <summary>
+    /// The tree of a restore point's data folder, where the user checks what to restore.
+    /// </summary>
+    public class FileExplorerViewModel : IDisposable
+    {
+        public FileExplorerViewModel()
+        {
+            RootFolder = new FolderItem(string.Empty, string.Empty);
+            SearchViewModel = new SearchViewModel(this);
+        }
+
+        /// <summary>
+        /// The root; its Items are the data folder's entries.
+        /// </summary>
+        public FolderItem RootFolder { get; private set; }
+
+        public SearchViewModel SearchViewModel { get; private set; }
+
+        /// <summary>
+        /// Builds the tree of the job's data folder (LastBackupFile.NbixFilePath, else the folder
+        /// beside JobFilePath); a null job or a missing folder gives an empty root.
+        /// </summary>
+        public void LoadExplorerByJob(BackupJob job)
+        {
+            string folder = GetDataFolder(job);
+            bool exists = !string.IsNullOrEmpty(folder) && Directory.Exists(folder);
+
+            var root = new FolderItem(exists ? Path.GetFileName(folder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)) : string.Empty, string.Empty);
+            if (exists)
+            {
+                AddChildren(root, folder);
+            }
+            RootFolder = root;
+        }
+
+        /// <summary>
+        /// The paths (relative to the data folder) of each checked file and each wholly checked
+        /// folder (not its children then).
+        /// </summary>
+        public IEnumerable<string> GetCheckedPaths()
+        {
+            return GetCheckedItems().Select(i => i.FullPath).ToList();
+        }
+
+        /// <summary>
+        /// The checked paths with '/' separators.
+        /// </summary>
+        public IList<string> GetCloudFilePath()
+        {
+            return GetCheckedItems().Select(i => i.FullPath.Replace(Path.DirectorySeparatorChar, '/')).ToList();
+        }
+
+        /// <summary>
+        /// Clears the tree.
+        /// </summary>
+        public void Dispose()
+        {
+            RootFolder.Items.Clear();
+            RootFolder = new FolderItem(string.Empty, string.Empty);
+        }
+
+        internal IEnumerable<IFile> GetCheckedItems()
+        {
+            var result = new List<IFile>();
+            CollectChecked(RootFolder, result);
+            return result;
+        }
+
+        private static void CollectChecked(FolderItem folder, List<IFile> result)
+        {
+            foreach (FileBase item in folder.Items)
+            {
+                if (item.IsChecked == true)
+                {
+                    result.Add(item);
+                }
+                else if (item.IsChecked == null && item is FolderItem)
+                {
+                    CollectChecked((FolderItem)item, result);
+                }
+            }
+        }
+
+        private static string GetDataFolder(BackupJob job)
+        {
+            if (job == null)
+            {
+                return null;
+            }
+            if (job.LastBackupFile != null && !string.IsNullOrEmpty(job.LastBackupFile.NbixFilePath))
+            {
+                return job.LastBackupFile.NbixFilePath;
+            }
+            if (!string.IsNullOrEmpty(job.JobFilePath))
+            {
+                return Path.Combine(Path.GetDirectoryName(job.JobFilePath) ?? string.Empty, Path.GetFileNameWithoutExtension(job.JobFilePath));
+            }
+            return null;
+        }
+
+        private static void AddChildren(FolderItem parent, string folder)
+        {
+            var directories = new DirectoryInfo(folder).GetDirectories().OrderBy(d => d.Name, StringComparer.OrdinalIgnoreCase);
+            foreach (DirectoryInfo directory in directories)
+            {
+                var item = new FolderItem(directory.Name, Path.Combine(parent.FullPath, directory.Name));
+                parent.Items.Add(item);
+                AddChildren(item, directory.FullName);
+            }
+
+            var files = new DirectoryInfo(folder).GetFiles().OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase);
+            foreach (FileInfo file in files)
+            {
+                parent.Items.Add(new FileItem(file.Name, Path.Combine(parent.FullPath, file.Name)));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The explorer has no search here: IsSearchEnabled stays false and GetCheckedItems gives
+    /// the checked items of the tree.
+    /// </summary>
+    public class SearchViewModel
+    {
+        private readonly FileExplorerViewModel explorer;
+
+        internal SearchViewModel(FileExplorerViewModel explorer)
+        {
+            this.explorer = explorer;
+        }
+
+        public bool IsSearchEnabled
+        {
+            get { return false; }
+        }
+
+        public bool IsSearchCompleted
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Each checked file and each wholly checked folder.
+        /// </summary>
+        public IEnumerable<IFile> GetCheckedItems()
+        {
+            return explorer.GetCheckedItems();
+        }
+    }
+}

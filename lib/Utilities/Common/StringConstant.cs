@@ -1,0 +1,18 @@
+namespace Utilities.Common
+{
+    /// <summary>
+    /// Keys of the navigation parameters passed between the restore views.
+    /// </summary>
+    public static class StringConstant
+    {
+        public const string PARAM_KEY_RESTORE_UIRESTOREDATAENTITY = "PARAM_KEY_RESTORE_UIRESTOREDATAENTITY";
+        public const string PARAM_KEY_RESTORE_TREEUTILITY = "PARAM_KEY_RESTORE_TREEUTILITY";
+        public const string PARAM_KEY_RESTORE_DRIVERUTILITY = "PARAM_KEY_RESTORE_DRIVERUTILITY";
+        public const string PARAM_KEY_RESTORE_SPECIALCASEUTILITY = "PARAM_KEY_RESTORE_SPECIALCASEUTILITY";
+        public const string PARAM_KEY_RESTORE_RESTOREPOINTUTILITY = "PARAM_KEY_RESTORE_RESTOREPOINTUTILITY";
+        public const string PARAM_KEY_RESTORE_PATHSTORESTORE = "PARAM_KEY_RESTORE_PATHSTORESTORE";
+        public const string PARAM_KEY_RESTORE_JOBUTILITY = "PARAM_KEY_RESTORE_JOBUTILITY";
+        public const string PARAM_KEY_RESTORE_BROWSEUIRESTOREDATA = "PARAM_KEY_RESTORE_BROWSEUIRESTOREDATA";
+        public const string PARAM_KEY_RESTORE_EXISTRESTOREPOINTLIST = "PARAM_KEY_RESTORE_EXISTRESTOREPOINTLIST";
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for Prism 4 (Microsoft.Practices.Prism), which no registry here serves.
+using System;
+using System.Windows.Input;
+
+namespace Microsoft.Practices.Prism.Commands
+{
+    /// <summary>
+    /// A command that calls delegates with its parameter as T (default(T) for a null parameter).
+    /// CanExecuteChanged is raised only by RaiseCanExecuteChanged.
+    /// </summary>
+    public class DelegateCommand<T> : ICommand
+    {
+        private readonly Action<T> execute;
+        private readonly Func<T, bool> canExecute;
+
+        public DelegateCommand(Action<T> execute)
+            : this(execute, null)
+        {
+        }
+
+        public DelegateCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            if (execute == null)
+            {
+                throw new ArgumentNullException("execute");
+            }
+            this.execute = execute;
+            this.canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return this.canExecute == null || this.canExecute(ToT(parameter));
+        }
+
+        public void Execute(object parameter)
+        {
+            this.execute(ToT(parameter));
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = this.CanExecuteChanged;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+
+        private static T ToT(object parameter)
+        {
+            return parameter == null ? default(T) : (T)parameter;
+        }
+    }
+}
