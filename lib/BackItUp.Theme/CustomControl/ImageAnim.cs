@@ -5,7 +5,7 @@ using System.Windows.Controls;
 namespace BackItUp.Theme.CustomControl
 {
     /// <summary>
-    /// A small loading indicator (an indeterminate progress bar) shown until Dispose.
+    /// A small loading indicator (an indeterminate progress bar) that runs until Dispose.
     /// </summary>
     public class ImageAnim : UserControl, IDisposable
     {
@@ -28,12 +28,11 @@ namespace BackItUp.Theme.CustomControl
         }
 
         /// <summary>
-        /// Stops the animation and hides the indicator.
+        /// Stops the animation; whether the indicator shows is left to its Visibility.
         /// </summary>
         public void Dispose()
         {
             this.progressBar.IsIndeterminate = false;
-            this.Visibility = Visibility.Collapsed;
         }
     }
 }

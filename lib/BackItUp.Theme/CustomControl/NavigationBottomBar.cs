@@ -26,6 +26,8 @@ namespace BackItUp.Theme.CustomControl
 
             Button next = CreateButton("IDS_NEXT", "GoForwardCommand", HorizontalAlignment.Right);
             next.IsDefault = true;
+            // A view model with CanGoForward (INavigationExtension) switches Next on and off.
+            next.SetBinding(UIElement.IsEnabledProperty, new Binding("CanGoForward") { FallbackValue = true });
             Grid.SetColumn(next, 1);
             grid.Children.Add(next);
 

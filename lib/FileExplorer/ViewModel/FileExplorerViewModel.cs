@@ -34,12 +34,13 @@ namespace FileExplorer.ViewModel
             string folder = GetDataFolder(job);
             bool exists = !string.IsNullOrEmpty(folder) && Directory.Exists(folder);
 
-            var root = new FolderItem(exists ? Path.GetFileName(folder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)) : string.Empty, string.Empty);
+            // The root stays the same object, so a view bound to its items sees the new tree.
+            RootFolder.IsChecked = false;
+            RootFolder.Items.Clear();
             if (exists)
             {
-                AddChildren(root, folder);
+                AddChildren(RootFolder, folder);
             }
-            RootFolder = root;
         }
 
         /// <summary>
@@ -65,7 +66,6 @@ namespace FileExplorer.ViewModel
         public void Dispose()
         {
             RootFolder.Items.Clear();
-            RootFolder = new FolderItem(string.Empty, string.Empty);
         }
 
         internal IEnumerable<IFile> GetCheckedItems()
