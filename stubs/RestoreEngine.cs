@@ -225,6 +225,7 @@ namespace BIUCore
             }
 
             job.JobStatus.TotalCount = files.Count;
+            DateTime started = DateTime.Now;
 
             ConflictOption conflictOption = job.RestoreOption != null ? job.RestoreOption.ConflictOpt : ConflictOption.AlwaysReplaceExistingFiles;
             foreach (KeyValuePair<string, string> file in files)
@@ -244,6 +245,8 @@ namespace BIUCore
                     LogHelper.UILogger.Error("Could not restore " + file.Key, ex);
                 }
                 job.JobStatus.ProcessedCount++;
+                // The files left, at the pace of those done so far.
+                job.JobStatus.RemainingTime = (DateTime.Now - started).TotalSeconds / job.JobStatus.ProcessedCount * (files.Count - job.JobStatus.ProcessedCount);
             }
 
             return ok;

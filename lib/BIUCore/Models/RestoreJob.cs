@@ -116,6 +116,7 @@ namespace BIUCore.Models
         private int processedCount;
         private bool isRunning;
         private bool isSucceeded;
+        private double remainingTime;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -155,6 +156,15 @@ namespace BIUCore.Models
         {
             get { return isSucceeded; }
             set { isSucceeded = value; OnPropertyChanged("IsSucceeded"); }
+        }
+
+        /// <summary>
+        /// The seconds the running job is expected to take still.
+        /// </summary>
+        public double RemainingTime
+        {
+            get { return remainingTime; }
+            set { remainingTime = value; OnPropertyChanged("RemainingTime"); }
         }
 
         internal void RaiseJobStart()

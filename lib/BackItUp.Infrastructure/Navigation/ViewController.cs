@@ -83,22 +83,11 @@ namespace BackItUp.Infrastructure.Navigation
         /// <summary>
         /// Navigates the main region to the home view and removes the region's other views,
         /// cleaning up those (or their DataContext) that implement ICleanup.
-        /// The parameter goes along as it is when it is NavigationParameters, else under the key "Parameter".
         /// </summary>
         public void GotoHomeView(object parameter)
         {
-            NavigationParameters parameters = parameter as NavigationParameters;
-            if (parameters == null)
-            {
-                parameters = new NavigationParameters();
-                if (parameter != null)
-                {
-                    parameters.Add("Parameter", parameter);
-                }
-            }
-
             IRegionManager regionManager = GetRegionManager();
-            regionManager.RequestNavigate(MainRegionName, new Uri(HomeViewName, UriKind.Relative), parameters);
+            regionManager.RequestNavigate(MainRegionName, new Uri(HomeViewName, UriKind.Relative));
 
             IRegion region = regionManager.Regions[MainRegionName];
             object homeView = region.GetView(HomeViewName);
