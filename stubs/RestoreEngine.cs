@@ -16,7 +16,6 @@ namespace BIUCore
     public class UIJobManager
     {
         private readonly object sync = new object();
-        private readonly List<RestoreJob> jobs = new List<RestoreJob>();
         private readonly HashSet<RestoreJob> stopRequests = new HashSet<RestoreJob>();
 
         /// <summary>
@@ -26,21 +25,10 @@ namespace BIUCore
         public event ShowDialogEventHandler ShowDialog;
 
         /// <summary>
-        /// Keeps the job.
+        /// Nothing to keep: the stand-in runs a job when ForceStart asks for it.
         /// </summary>
         public void AddRestoreJob(RestoreJob job)
         {
-            if (job == null)
-            {
-                return;
-            }
-            lock (sync)
-            {
-                if (!jobs.Contains(job))
-                {
-                    jobs.Add(job);
-                }
-            }
         }
 
         /// <summary>
@@ -156,7 +144,7 @@ namespace BIUCore
             }
             if (!string.IsNullOrEmpty(job.NbiFilePath))
             {
-                return Path.Combine(Path.GetDirectoryName(job.NbiFilePath) ?? string.Empty, Path.GetFileNameWithoutExtension(job.NbiFilePath));
+                return LocalFileRestore.BaseNbiFileParser.GetDataFolder(job.NbiFilePath);
             }
             return null;
         }

@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using Microsoft.Practices.Prism.Regions;
 
@@ -68,51 +66,19 @@ namespace BackItUp.Infrastructure
 
         /// <summary>
         /// Queues the action on the application's dispatcher; runs it at once when there is
-        /// no WPF application (none started, or no WPF at all).
+        /// no application.
         /// </summary>
         protected void RunOnUIThreadAsync(Action action)
-        {
-            if (action == null)
-            {
-                return;
-            }
-
-            bool queued;
-            try
-            {
-                queued = BeginInvokeOnApplication(action);
-            }
-            catch (FileNotFoundException)
-            {
-                // WPF's assemblies are missing (Mono): there is no UI thread to go to.
-                queued = false;
-            }
-            catch (TypeLoadException)
-            {
-                queued = false;
-            }
-
-            if (!queued)
-            {
-                action();
-            }
-        }
-
-        /// <summary>
-        /// The only method naming WPF's Application: BeginInvoke on its dispatcher, false when
-        /// there is no application.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool BeginInvokeOnApplication(Action action)
         {
             Application application = Application.Current;
             if (application == null)
             {
-                return false;
+                action();
             }
-
-            application.Dispatcher.BeginInvoke(action);
-            return true;
+            else
+            {
+                application.Dispatcher.BeginInvoke(action);
+            }
         }
     }
 }

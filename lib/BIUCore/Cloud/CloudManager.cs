@@ -68,14 +68,11 @@ namespace BIUCore.Cloud
                 foreach (XElement element in root.Elements("CloudAccount"))
                 {
                     OnlineTarget accountTarget;
-                    string targetText = ((string)element.Element("Target") ?? string.Empty).Trim();
-                    if (!Enum.TryParse(targetText, true, out accountTarget) || accountTarget != target)
-                    {
-                        continue;
-                    }
-
-                    string accountEmail = ((string)element.Element("Email") ?? string.Empty).Trim();
-                    if (string.Equals(accountEmail, (email ?? string.Empty).Trim(), StringComparison.OrdinalIgnoreCase))
+                    string accountEmail = (string)element.Element("Email");
+                    if (Enum.TryParse((string)element.Element("Target"), true, out accountTarget)
+                        && CloudHelper.IsSimilarCloudAccount(
+                            new CloudHelper.CloudAccountComparedEntity { OnlineTarget = accountTarget, Email = accountEmail },
+                            new CloudHelper.CloudAccountComparedEntity { OnlineTarget = target, Email = email }))
                     {
                         return new CloudAccount { Target = accountTarget, Email = accountEmail };
                     }

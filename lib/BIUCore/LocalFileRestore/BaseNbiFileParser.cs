@@ -19,9 +19,9 @@ namespace LocalFileRestore
         private const string VersionAttribute = "DataVersion";
 
         /// <summary>
-        /// The job element may be &lt;BackupJob&gt;, &lt;DriveBackupJob&gt; or &lt;Job xsi:type="..."&gt;.
+        /// The job element is &lt;BackupJob&gt; or &lt;DriveBackupJob&gt;.
         /// </summary>
-        private static readonly Type[] JobTypes = { typeof(BackupJob), typeof(DriveBackupJob), typeof(Job) };
+        private static readonly Type[] JobTypes = { typeof(BackupJob), typeof(DriveBackupJob) };
 
         private readonly XElement jobElement;
         private readonly Type jobType;

@@ -10,8 +10,6 @@ namespace BIUCore.Models
     /// A job of the program. Backup jobs are read from job files (*.nbi); JobID, JobFilePath and
     /// Type are not stored in the file.
     /// </summary>
-    [XmlInclude(typeof(BackupJob))]
-    [XmlInclude(typeof(DriveBackupJob))]
     public abstract class Job
     {
         /// <summary>
@@ -61,10 +59,6 @@ namespace BIUCore.Models
             if (time == DateTime.MinValue)
             {
                 return string.Empty;
-            }
-            if (time.Kind == DateTimeKind.Utc)
-            {
-                time = time.ToLocalTime();
             }
             return time.ToString("g", CultureInfo.CurrentCulture);
         }

@@ -114,8 +114,6 @@ namespace BIUCore.Models
     {
         private int totalCount;
         private int processedCount;
-        private bool isRunning;
-        private bool isSucceeded;
         private double remainingTime;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -142,21 +140,13 @@ namespace BIUCore.Models
             set { processedCount = value; OnPropertyChanged("ProcessedCount"); }
         }
 
-        public bool IsRunning
-        {
-            get { return isRunning; }
-            set { isRunning = value; OnPropertyChanged("IsRunning"); }
-        }
+        public bool IsRunning { get; set; }
 
         /// <summary>
         /// After the end: true when every file was handled without error and the job was not
         /// stopped.
         /// </summary>
-        public bool IsSucceeded
-        {
-            get { return isSucceeded; }
-            set { isSucceeded = value; OnPropertyChanged("IsSucceeded"); }
-        }
+        public bool IsSucceeded { get; set; }
 
         /// <summary>
         /// The seconds the running job is expected to take still.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 
@@ -87,7 +86,7 @@ namespace FileExplorer.Model
     }
 
     /// <summary>
-    /// A folder; items added to Items get it as their Parent.
+    /// A folder of the tree.
     /// </summary>
     public class FolderItem : FileBase
     {
@@ -95,7 +94,6 @@ namespace FileExplorer.Model
             : base(name, fullPath)
         {
             Items = new ObservableCollection<FileBase>();
-            Items.CollectionChanged += OnItemsChanged;
         }
 
         public ObservableCollection<FileBase> Items { get; private set; }
@@ -121,27 +119,6 @@ namespace FileExplorer.Model
                 state = null;
             }
             SetIsChecked(state, false, true);
-        }
-
-        private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            if (e.NewItems != null)
-            {
-                foreach (FileBase item in e.NewItems)
-                {
-                    item.Parent = this;
-                }
-            }
-            if (e.OldItems != null)
-            {
-                foreach (FileBase item in e.OldItems)
-                {
-                    if (item.Parent == this)
-                    {
-                        item.Parent = null;
-                    }
-                }
-            }
         }
     }
 

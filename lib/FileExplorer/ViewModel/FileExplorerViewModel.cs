@@ -26,12 +26,12 @@ namespace FileExplorer.ViewModel
         public SearchViewModel SearchViewModel { get; private set; }
 
         /// <summary>
-        /// Builds the tree of the job's data folder (LastBackupFile.NbixFilePath, else the folder
-        /// beside JobFilePath); a null job or a missing folder gives an empty root.
+        /// Builds the tree of the job's data folder (LastBackupFile.NbixFilePath, which the parser
+        /// sets); a null job or a missing folder gives an empty root.
         /// </summary>
         public void LoadExplorerByJob(BackupJob job)
         {
-            string folder = GetDataFolder(job);
+            string folder = job == null ? null : job.LastBackupFile.NbixFilePath;
             bool exists = !string.IsNullOrEmpty(folder) && Directory.Exists(folder);
 
             // The root stays the same object, so a view bound to its items sees the new tree.
@@ -90,29 +90,12 @@ namespace FileExplorer.ViewModel
             }
         }
 
-        private static string GetDataFolder(BackupJob job)
-        {
-            if (job == null)
-            {
-                return null;
-            }
-            if (job.LastBackupFile != null && !string.IsNullOrEmpty(job.LastBackupFile.NbixFilePath))
-            {
-                return job.LastBackupFile.NbixFilePath;
-            }
-            if (!string.IsNullOrEmpty(job.JobFilePath))
-            {
-                return Path.Combine(Path.GetDirectoryName(job.JobFilePath) ?? string.Empty, Path.GetFileNameWithoutExtension(job.JobFilePath));
-            }
-            return null;
-        }
-
         private static void AddChildren(FolderItem parent, string folder)
         {
             var directories = new DirectoryInfo(folder).GetDirectories().OrderBy(d => d.Name, StringComparer.OrdinalIgnoreCase);
             foreach (DirectoryInfo directory in directories)
             {
-                var item = new FolderItem(directory.Name, Path.Combine(parent.FullPath, directory.Name));
+                var item = new FolderItem(directory.Name, Path.Combine(parent.FullPath, directory.Name)) { Parent = parent };
                 parent.Items.Add(item);
                 AddChildren(item, directory.FullName);
             }
@@ -120,7 +103,7 @@ namespace FileExplorer.ViewModel
             var files = new DirectoryInfo(folder).GetFiles().OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase);
             foreach (FileInfo file in files)
             {
-                parent.Items.Add(new FileItem(file.Name, Path.Combine(parent.FullPath, file.Name)));
+                parent.Items.Add(new FileItem(file.Name, Path.Combine(parent.FullPath, file.Name)) { Parent = parent });
             }
         }
     }

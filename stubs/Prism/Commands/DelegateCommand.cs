@@ -5,7 +5,7 @@ using System.Windows.Input;
 namespace Microsoft.Practices.Prism.Commands
 {
     /// <summary>
-    /// A command that calls delegates. CanExecuteChanged is raised only by RaiseCanExecuteChanged.
+    /// A command that calls delegates.
     /// </summary>
     public class DelegateCommand : ICommand
     {
@@ -27,7 +27,14 @@ namespace Microsoft.Practices.Prism.Commands
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Never raised: the callers' predicates do not change their answer.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { }
+            remove { }
+        }
 
         public bool CanExecute(object parameter)
         {
@@ -37,15 +44,6 @@ namespace Microsoft.Practices.Prism.Commands
         public void Execute(object parameter)
         {
             this.execute();
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            EventHandler handler = this.CanExecuteChanged;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
         }
     }
 }

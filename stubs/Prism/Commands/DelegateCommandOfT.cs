@@ -6,7 +6,6 @@ namespace Microsoft.Practices.Prism.Commands
 {
     /// <summary>
     /// A command that calls delegates with its parameter as T (default(T) for a null parameter).
-    /// CanExecuteChanged is raised only by RaiseCanExecuteChanged.
     /// </summary>
     public class DelegateCommand<T> : ICommand
     {
@@ -28,7 +27,14 @@ namespace Microsoft.Practices.Prism.Commands
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Never raised: the callers' predicates do not change their answer.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { }
+            remove { }
+        }
 
         public bool CanExecute(object parameter)
         {
@@ -38,15 +44,6 @@ namespace Microsoft.Practices.Prism.Commands
         public void Execute(object parameter)
         {
             this.execute(ToT(parameter));
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            EventHandler handler = this.CanExecuteChanged;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
         }
 
         private static T ToT(object parameter)

@@ -72,9 +72,6 @@ namespace Microsoft.Practices.Prism.Events
                         action(payload);
                     }
                     break;
-                case ThreadOption.BackgroundThread:
-                    ThreadPool.QueueUserWorkItem(state => action(payload));
-                    break;
                 default:
                     action(payload);
                     break;

@@ -10,9 +10,6 @@ namespace Microsoft.Practices.Prism.Events
         PublisherThread,
 
         /// <summary>Through the SynchronizationContext captured by the EventAggregator, or at once when there was none.</summary>
-        UIThread,
-
-        /// <summary>On a thread-pool thread.</summary>
-        BackgroundThread
+        UIThread
     }
 }

@@ -6,7 +6,6 @@ namespace Microsoft.Practices.Prism.Modularity
     /// </summary>
     public enum InitializationMode
     {
-        WhenAvailable,
-        OnDemand
+        WhenAvailable
     }
 }

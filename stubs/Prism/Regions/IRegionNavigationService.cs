@@ -6,8 +6,6 @@ namespace Microsoft.Practices.Prism.Regions
     /// </summary>
     public interface IRegionNavigationService
     {
-        IRegion Region { get; }
-
         IRegionNavigationJournal Journal { get; }
     }
 }

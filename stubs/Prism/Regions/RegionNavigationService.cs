@@ -20,11 +20,6 @@ namespace Microsoft.Practices.Prism.Regions
             this.journal = new RegionNavigationJournal(this);
         }
 
-        public IRegion Region
-        {
-            get { return this.region; }
-        }
-
         public IRegionNavigationJournal Journal
         {
             get { return this.journal; }

@@ -14,15 +14,7 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
         public ModuleExportAttribute(Type moduleType)
             : base(typeof(IModule))
         {
-            if (moduleType == null)
-            {
-                throw new ArgumentNullException("moduleType");
-            }
-            this.ModuleType = moduleType;
-            this.InitializationMode = InitializationMode.WhenAvailable;
         }
-
-        public Type ModuleType { get; private set; }
 
         public InitializationMode InitializationMode { get; set; }
 
