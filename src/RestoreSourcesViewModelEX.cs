@@ -760,7 +760,7 @@ namespace BackItUp.Modules.Restore
                             // are collapsed into one item; the first (newest) one wins.
                             FishEyeJobItem cloudFishEye = fisheyeList.FirstOrDefault(fishItem =>
                             {
-                                return CloudHelper.IsSimilarCloudAccount(new CloudHelper.CloudAccountComparedEntity()
+                                return fishItem.GetJobTarget() == JobTarget.Online && CloudHelper.IsSimilarCloudAccount(new CloudHelper.CloudAccountComparedEntity()
                                 {
                                     Email = fishItem.GetCloudEmail(),
                                     OnlineTarget = fishItem.GetBackupJob().ExtendJobTarget.OnlineTarget
@@ -810,8 +810,9 @@ namespace BackItUp.Modules.Restore
                             JobSourceList.Add(item);
                         }
 
-                        // An empty list is passed; UpdateFishEyes only uses the restore data,
-                        // which also applies the default selection.
+                        // Selects the default job's item, else the first (newest) job. An empty
+                        // list is passed; UpdateFishEyes only uses the restore data.
+                        SetSelectedFishEye();
                         UpdateFishEyesAsync(defaultRestoreEntity,new List<RestorePoint>());
 					}
 					catch (Exception ex)
@@ -1158,7 +1159,8 @@ namespace BackItUp.Modules.Restore
 
         /// <summary>
         /// Opens the details view that fits the selected point's data version once the job is valid
-        /// and unlocked: drive selection for 3.0, the content tree for others.
+        /// and unlocked: drive selection for 3.0, the control-center screen for online jobs, the
+        /// content tree for others.
         /// </summary>
         private void OnTimeLineSelectionChanged()
         {
@@ -1185,6 +1187,10 @@ namespace BackItUp.Modules.Restore
             if (version == DataVersion.Version30)
             {
                 NavigateToDriverSelectionView(CurrentTimelineJob);
+            }
+            else if (fisheyeItem.GetJobTarget() == JobTarget.Online)
+            {
+                NavigateToSpecialCaseExecutionView(fisheyeItem, new SpecialCase() { Type = SpecialCase.SpecialCaseType.BlockOnlineBackupJob });
             }
             else
             {

@@ -28,28 +28,36 @@ namespace BackItUp.Modules.Restore.Tests
             TestJobs.Write(folder, "Docs_1", "CurrentFormat", TestJobs.Backup("Docs", January));
             string newest = TestJobs.Write(folder, "Docs_2", "CurrentFormat", TestJobs.Backup("docs", February));
             TestJobs.Write(folder, "Photos", "CurrentFormat", TestJobs.Backup("Photos", January.AddDays(1)));
+            TestJobs.Write(folder, "Docs_0", "EBP_Version4_0", TestJobs.Backup("Docs", January.AddDays(-1)));
             bool cancel = false;
 
             IList<RestorePoint> points = DataManager.RestorePointManager.LoadAllRestorePoint(ref cancel);
 
-            Assert.Equal(new[] { "docs", "Photos" }, points.Select(p => p.BackupJob.JobName));
+            Assert.Equal(new[] { "docs", "Photos", "Docs" }, points.Select(p => p.BackupJob.JobName));
             Assert.Equal(new[] { January, February }, points[0].RestorePointList.Select(j => j.LastRunTime));
 
-            // As RestoreSourcesViewModelEX.CreateUIRestoreData does: one parser of the job's file.
-            RestorePoint docs = points[0];
-            BaseNbiFileParser parser = DataFileParser.CreateParser(docs.BackupJob.JobFilePath);
-            UIRestoreData data = new UIRestoreData(docs.BackupJob, parser);
-            foreach (BackupJob job in docs.RestorePointList)
-            {
-                data.RestorePoints.Add(new UIRestorepointData(job, parser));
-            }
-            FishEyeJobItem item = new FishEyeJobItem(data);
+            FishEyeJobItem item = Wrap(points[0]);
 
             Assert.Equal(MD5.FromString(newest), item.ID);
             Assert.Equal("docs", item.Title);
-            Assert.Equal(docs.BackupJob.GetFormattedTime(February), item.Description);
+            Assert.Equal(points[0].BackupJob.GetFormattedTime(February), item.Description);
             Assert.Equal(2, item.RestorePointList.Count);
             Assert.Equal(DataVersion.CurrentFormat, item.RestorePointList[1].Version);
+            Assert.Equal(DataVersion.EBP_Version4_0, Wrap(points[2]).RestorePointList.Single().Version);
+        }
+
+        /// <summary>
+        /// As RestoreSourcesViewModelEX.CreateUIRestoreData does: one parser of the job's file.
+        /// </summary>
+        static FishEyeJobItem Wrap(RestorePoint point)
+        {
+            BaseNbiFileParser parser = DataFileParser.CreateParser(point.BackupJob.JobFilePath);
+            UIRestoreData data = new UIRestoreData(point.BackupJob, parser);
+            foreach (BackupJob job in point.RestorePointList)
+            {
+                data.RestorePoints.Add(new UIRestorepointData(job, parser));
+            }
+            return new FishEyeJobItem(data);
         }
 
         [Fact]

@@ -16,7 +16,8 @@ namespace BIUCore
 
         /// <summary>
         /// Reads every job file (*.nbi) in the job folder and gives one RestorePoint per job name
-        /// (ignoring case), newest job first. Unreadable files are left out; a missing folder
+        /// (ignoring case) and data version, so the files of one RestorePoint share their format;
+        /// newest job first, each list oldest first. Unreadable files are left out; a missing folder
         /// gives an empty list. When cancel is set, it stops between files and returns what it
         /// has.
         /// </summary>
@@ -55,12 +56,12 @@ namespace BIUCore
                     continue;
                 }
 
-                string name = job.JobName ?? string.Empty;
+                string key = (job.JobName ?? string.Empty) + "|" + (int)parser.DataVer;
                 List<BackupJob> jobs;
-                if (!groups.TryGetValue(name, out jobs))
+                if (!groups.TryGetValue(key, out jobs))
                 {
                     jobs = new List<BackupJob>();
-                    groups.Add(name, jobs);
+                    groups.Add(key, jobs);
                 }
                 jobs.Add(job);
             }
