@@ -1,49 +1,21 @@
 // Stand-in for Prism 4 (Microsoft.Practices.Prism), which no registry here serves.
 using System;
-using System.Windows.Input;
 
 namespace Microsoft.Practices.Prism.Commands
 {
     /// <summary>
-    /// A command that calls delegates.
+    /// A command that calls delegates without a parameter.
     /// </summary>
-    public class DelegateCommand : ICommand
+    public class DelegateCommand : DelegateCommand<object>
     {
-        private readonly Action execute;
-        private readonly Func<bool> canExecute;
-
         public DelegateCommand(Action execute)
             : this(execute, null)
         {
         }
 
         public DelegateCommand(Action execute, Func<bool> canExecute)
+            : base(parameter => execute(), canExecute == null ? null : new Func<object, bool>(parameter => canExecute()))
         {
-            if (execute == null)
-            {
-                throw new ArgumentNullException("execute");
-            }
-            this.execute = execute;
-            this.canExecute = canExecute;
-        }
-
-        /// <summary>
-        /// Never raised: the callers' predicates do not change their answer.
-        /// </summary>
-        public event EventHandler CanExecuteChanged
-        {
-            add { }
-            remove { }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return this.canExecute == null || this.canExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            this.execute();
         }
     }
 }
