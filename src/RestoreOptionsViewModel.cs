@@ -321,12 +321,12 @@ namespace BackItUp.Modules.Restore
         }
 
         /// <summary>
-        /// The confirmation only appears for AskMeWhatToDo and only while the RESTORE_CONFIRM
-        /// setting is on, which defaults to true.
+        /// The confirmation only appears for AlwaysReplaceExistingFiles and only while the
+        /// RESTORE_CONFIRM setting is on, which defaults to true.
         /// </summary>
         private void OnGoForward(object obj)
         {
-            if (CurrentConflictOption == ConflictOption.AskMeWhatToDo)
+            if (CurrentConflictOption == ConflictOption.AlwaysReplaceExistingFiles)
             {
                 bool needShowConfrimMessageBox = AppSettings.Instance.GetBoolean(CommonSetting.RESTORE_CONFIRM, true);
                 if (needShowConfrimMessageBox)

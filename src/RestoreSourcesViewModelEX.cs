@@ -60,9 +60,7 @@ namespace BackItUp.Modules.Restore
 
         /// <summary>
         /// Passed by ref into LoadAllRestorePoint and set from OnNavigatedFrom while a load is
-        /// running, so leaving the page can end a background load early; once set it is never
-        /// cleared here, so later loads on this instance that go through LoadAllRestorePoint also
-        /// stop after loading.
+        /// running, so leaving the page can end a background load early; each new load clears it.
         /// </summary>
         private bool isCancelLoadAllJobs;
         /// <summary>
@@ -162,7 +160,7 @@ namespace BackItUp.Modules.Restore
 
         /// <summary>
         /// Starts true so that leaving the page before the first load finishes cancels that load;
-        /// set to false on the UI thread once the job list is filled.
+        /// set to false on the UI thread once the job list is filled or its load fails.
         /// </summary>
         private bool isLoading = true;
         public bool IsLoading
@@ -351,7 +349,7 @@ namespace BackItUp.Modules.Restore
                 // the property name makes bindings take a fresh one and requery its state.
                 return new GenericCommand
                 {
-                    CanExecuteCallback = obj => !TimelineView.IsCurrentBeforeFirst,
+                    CanExecuteCallback = obj => TimelineView.CurrentPosition > 0,
                     ExecuteCallback = obj => TimelineView.MoveCurrentToPrevious()
                 };
             }
@@ -363,7 +361,7 @@ namespace BackItUp.Modules.Restore
             {
                 return new GenericCommand
                 {
-                    CanExecuteCallback = obj => !TimelineView.IsCurrentAfterLast,
+                    CanExecuteCallback = obj => TimelineView.CurrentPosition < (TimeLineItems.Count - 1),
                     ExecuteCallback = obj => TimelineView.MoveCurrentToNext()
                 };
             }
@@ -542,6 +540,9 @@ namespace BackItUp.Modules.Restore
             { 
                 LoadBackupJobsEX(list);
             };
+
+            // A load cancelled when the page was left does not stop this one.
+            isCancelLoadAllJobs = false;
 
             // BeginInvoke on a delegate runs it on a thread-pool thread under .NET Framework;
             // EndInvoke in the callback finishes the call and rethrows any exception thrown by the
@@ -828,6 +829,8 @@ namespace BackItUp.Modules.Restore
             catch (Exception ex)
             {
                 LogHelper.UILogger.Debug("RestoreSourcesViewModel:LoadBackupJobs exception", ex);
+                // A failed load does not leave the page loading.
+                RunOnUIThreadAsync(() => { IsLoading = false; });
             }
         }
 
@@ -1433,6 +1436,8 @@ namespace BackItUp.Modules.Restore
             if (IsLoading)
             {
                 isCancelLoadAllJobs = true;
+                // The cancelled load starts again on the next entry.
+                isFirstLoaded = true;
             }
         }
 
@@ -1458,9 +1463,9 @@ namespace BackItUp.Modules.Restore
                         break;
                 }
             }
-            // Falls back to browsed restore data only when no job was passed, or when the online
-            // job's account was not found.
-            if (defaultRestoreEntity == null)
+            // Falls back to browsed restore data when no job was passed, or when the online job's
+            // account was not found; an earlier navigation's entity is not kept.
+            if (jobUtility == null || defaultRestoreEntity == null)
             {
                 UIRestoreData restoreData = ComplexParamObject[StringConstant.PARAM_KEY_RESTORE_BROWSEUIRESTOREDATA] as UIRestoreData;
                 defaultRestoreEntity = restoreData;

@@ -182,7 +182,7 @@ namespace BackItUp.Modules.Restore
             // from an earlier visit would stay.
             this.ViewType = SpecialCaseViewType.Normal;
             // Each case sets only ErrorMessage or OpenNCCInfo. The other one keeps whatever an
-            // earlier navigation left in it.
+            // earlier navigation left in it; the block case clears OpenNCCInfo before filling it.
             switch (specialCase.Type)
             {               
                 case SpecialCase.SpecialCaseType.BackupDataInvalid:
@@ -197,11 +197,12 @@ namespace BackItUp.Modules.Restore
                     // Set before the job checks, so the block layout shows even when no online
                     // backup job was passed.
                     this.ViewType = SpecialCaseViewType.BlockOnline;
+                    this.OpenNCCInfo = string.Empty;
 
                     if (this.uiRestoreData != null && this.uiRestoreData.Data as BackupJob != null)
                     {
                         BackupJob job = this.uiRestoreData.Data as BackupJob;
-                        // Jobs that are not online leave OpenNCCInfo unchanged.
+                        // Jobs that are not online leave OpenNCCInfo empty.
                         if (job.JobTarget == JobTarget.Online)
                         {
                             // Targets other than the three listed leave this empty, so

@@ -44,6 +44,11 @@ namespace BackItUp.Modules.Restore.Tests
             Assert.Equal(2, item.RestorePointList.Count);
             Assert.Equal(DataVersion.CurrentFormat, item.RestorePointList[1].Version);
             Assert.Equal(DataVersion.EBP_Version4_0, Wrap(points[2]).RestorePointList.Single().Version);
+
+            // An item made from the job alone keeps it.
+            FishEyeJobItem fromJob = new FishEyeJobItem(points[1].BackupJob);
+            Assert.Equal("Photos", fromJob.Title);
+            Assert.Equal(FishEyeAction.ReviewFileBackup, fromJob.Action);
         }
 
         /// <summary>

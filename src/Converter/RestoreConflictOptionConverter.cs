@@ -27,8 +27,8 @@ namespace BackItUp.Modules.Restore.Converter
             ConflictOption option = ConflictOption.ReplaceAlways;
             if (!isChecked)
             {
-                // For Radio buttons, return this convert for unchecked items.
-                return option;
+                // For Radio buttons, an unchecked item leaves the option that the checked one set.
+                return Binding.DoNothing;
             }
 
             // Unlike Convert, this match is case-sensitive. An unknown parameter returns

@@ -231,6 +231,8 @@ namespace BackItUp.Modules.Restore.Models
         {
             if (jobData == null)
                 throw new ArgumentNullException("Can't be null for FishEyeJobItem constructor.");
+            // An online job may come without a job file; a local one is read through its file's parser.
+            this.RestoreData = new UIRestoreData(jobData, DataFileParser.CreateParser(jobData.JobFilePath));
         }
         #endregion
 
